@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DryIoc.ImTools;
+using Cydebex.Interop.Models;
+
+namespace Cydebex.Interop.Forms
+{
+    public partial class ScannerForm : Form
+    {
+        private TwainScannerModel _current;
+
+        private readonly BindingList<TwainScannerModel> _scanners;
+
+        private TwainProfileModel _model;
+
+        public TwainProfileModel Model
+        {
+            get => _model;
+            set
+            {
+                _model = value;
+                DescricaoTextBox.Text = _model.Description;
+                // ScannerId 0 marks a profile not yet tied to a device, so the controls keep their
+                // designer defaults.
+                if (_model.ScannerId != 0)
+                {
+                    DispositivoComboBox.SelectedItem = _scanners.FindFirst(f => f.Id == _model.ScannerId);
+                    QualidadeComboBox.SelectedItem = _model.PixelType;
+                    ExibirInterfaceCheckBox.Checked = _model.ShowUi;
+                    DpiCheckBox.Checked = _model.DpiX.HasValue;
+                    if (_model.DpiX.HasValue)
+                    {
+                        DpiTextBox.Text = _model.DpiX.Value.ToString("0");
+                    }
+
+                    PapelCheckBox.Checked = _model.SupportedSize.HasValue;
+                    if (_model.SupportedSize.HasValue)
+                    {
+                        // Takes effect only if the selected scanner listed this size; otherwise
+                        // the combo keeps its own selection.
+                        PapelComboBox.SelectedItem = _model.SupportedSize.Value;
+                    }
+
+                    FrenteVersoCheckBox.Checked = _model.DuplexEnabled.HasValue;
+                    if (_model.DuplexEnabled.HasValue)
+                        FrenteVersoComboBox.SelectedValue = _model.DuplexEnabled.Value;
+
+                    UsarAlimentadorAutomaticoCheckBox.Checked = _model.FeederEnabled.HasValue;
+                    if (_model.FeederEnabled.HasValue)
+                        UsarAlimentadorAutomaticoComboBox.SelectedValue = _model.FeederEnabled.Value;
+
+                    // Shows the stored value for rescanning, deskew and OCR.
+                    SolicitarNovoEscaneamentoCheckBox.Checked = Model.Rescanning;
+                    CorrigirInclinacaoCheckBox.Checked = Model.Deskew;
+                    OcrCheckBox.Checked = Model.Ocr;
+                }
+            }
+        }
+        private readonly List<TwainFlagDescription> _flags = new()
+        {
+            new TwainFlagDescription(TwainFlag.Question, "Perguntar"),
+            new TwainFlagDescription(TwainFlag.No, "Não"),
+            new TwainFlagDescription(TwainFlag.Yes, "Sim")
+        };
+
+        public ScannerForm(IServiceProvider serviceProvider)
+        {
+            InitializeComponent();
+            Font = new Font(Font.FontFamily, Font.Size * 1.25f);
+            // Controls[0] of a NumericUpDown is its up/down button pair; hiding it leaves only
+            // typed entry, so values are checked in DpiTextBoxValidating.
+            DpiTextBox.Controls[0].Visible = false;
+
+            PapelComboBox.Enabled =
+                FrenteVersoComboBox.Enabled =
+                    UsarAlimentadorAutomaticoComboBox.Enabled = false;
+
+            // The setter runs here before _scanners is assigned, so it must not touch _scanners
+            // while ScannerId is 0; a new profile has ScannerId 0 and skips that branch.
+            Model = new TwainProfileModel { Description = "Perfil" };
+
+            _scanners = new BindingList<TwainScannerModel>();
+           
+            // Handle forces the window handle to be created so the source list can be read; tw is
+            // disposed at the end of the constructor, after every TwainScannerModel has been built
+            // from it.
+            using var tw = new Twain(Handle);
+            foreach (var scanner in tw.Sources())
+                _scanners.Add(new TwainScannerModel(scanner, tw));
+
+            DispositivoComboBox.DataSource = _scanners;
+            // Both combos share one list, so each gets its own currency manager only because they
+            // bind to different controls; the shared items must not be changed.
+            FrenteVersoComboBox.DataSource = _flags;
+            UsarAlimentadorAutomaticoComboBox.DataSource = _flags;
+        }
+      
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            var size = Size;
+            // Zero height with AutoSize set lets the form shrink to the smallest height that fits
+            // the docked table and buttons, after the 1.25 font scaling has grown the controls.
+            size.Height = 0;
+            Size = size;
+        }
+
+        private void ExibirInterfaceCheckBoxCheckedChanged(object sender, EventArgs e)
+        {
+            var enabled = !((CheckBox)sender).Checked;
+
+            // Paper stays disabled when the device reports no sizes (DataSource null), even with
+            // the device interface hidden.
+            PapelLabel.Enabled =
+                PapelFlowLayoutPanel.Enabled =
+                    enabled && PapelComboBox.DataSource != null;
+
+            QualidadeLabel.Enabled =
+                QualidadeComboBox.Enabled =
+                    DpiLabel.Enabled =
+                        DpiFlowLayoutPanel.Enabled =
+                            FrenteVersoLabel.Enabled =
+                                FrenteVersoFlowLayoutPanel.Enabled =
+                                    UsarAlimentadorAutomaticoLabel.Enabled =
+                                        UsarAlimentadorAutomaticoFlowLayoutPanel.Enabled =
+                                            enabled;
+        }
+
+        private void PapelCheckBoxCheckedChanged(object sender, EventArgs e)
+        {
+            var enabled = ((CheckBox)sender).Checked;
+            PapelComboBox.Enabled = enabled;
+        }
+
+        private void DpiCheckBoxCheckedChanged(object sender, EventArgs e)
+        {
+            var enabled = ((CheckBox)sender).Checked;
+            DpiTextBox.Enabled = enabled;
+        }
+
+        private void FrenteVersoCheckBoxCheckedChanged(object sender, EventArgs e)
+        {
+            var enabled = ((CheckBox)sender).Checked;
+            FrenteVersoComboBox.Enabled = enabled;
+        }
+
+        private void UsarAlimentadorAutomaticoCheckBoxCheckedChanged(object sender, EventArgs e)
+        {
+            var enabled = ((CheckBox)sender).Checked;
+            UsarAlimentadorAutomaticoComboBox.Enabled = enabled;
+        }
+
+        private void DispositivoComboBoxSelectedIndexChanged(object sender, EventArgs e)
+        {
+            _current = (TwainScannerModel)((ComboBox)sender).SelectedItem;
+
+            if (_current == null)
+            {
+                return;
+            }
+
+            // Null when the device reports no paper sizes, which disables the whole paper row
+            // below.
+            PapelComboBox.DataSource = _current.SupportedSize?.Values?.OrderBy(ob => ob).ToList();
+
+            PapelLabel.Enabled =
+            PapelFlowLayoutPanel.Enabled =
+                PapelComboBox.DataSource != null;
+
+            QualidadeComboBox.DataSource = _current.PixelType?.Values?.OrderBy(ob => ob).ToList();
+
+            int res = (int)_current.YResolution.Current;
+            // 50 is the DpiTextBox Minimum; a lower device value would throw when assigned to
+            // Value.
+            if (res < 50) res = 50;
+            DpiTextBox.Value = res;
+        }
+
+        private void OkButtonClick(object sender, EventArgs e)
+        {
+            _model.Description = DescricaoTextBox.Text;
+
+            _model.ShowUi = ExibirInterfaceCheckBox.Checked;
+
+            // Throws when no scanner exists, since SelectedItem is then null.
+            var scanner = (TwainScannerModel)DispositivoComboBox.SelectedItem;
+            _model.ScannerId = scanner.Id;
+            _model.ScannerProductName = scanner.ProductName;
+
+            // Null means "leave the device default"; the same pattern holds for DPI, duplex and
+            // feeder.
+            _model.SupportedSize = PapelCheckBox.Checked ? (TwSs?)PapelComboBox.SelectedValue : null;
+
+            // Throws when the device lists no pixel types, since SelectedItem is then null.
+            _model.PixelType = (TwPixelType)QualidadeComboBox.SelectedItem;
+
+            // One value sets both axes, so a profile always has DpiX equal to DpiY.
+            _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiTextBox.Text) : (float?)null;
+
+            _model.DuplexEnabled = FrenteVersoCheckBox.Checked ? (TwainFlag ?)FrenteVersoComboBox.SelectedValue : null;
+            _model.FeederEnabled = UsarAlimentadorAutomaticoCheckBox.Checked ? (TwainFlag ?)UsarAlimentadorAutomaticoComboBox.SelectedValue : null;
+            _model.Deskew = CorrigirInclinacaoCheckBox.Checked;
+            _model.Ocr = OcrCheckBox.Checked;
+            _model.Rescanning = SolicitarNovoEscaneamentoCheckBox.Checked;
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        private void DpiTextBoxValidating(object sender, CancelEventArgs e)
+        {
+            var dpi = (NumericUpDown)sender;
+
+            if (_current?.YResolution?.Values == null)
+                return;
+
+            // Only exact device values pass; with values 100, 200, 300, typing 250 cancels focus
+            // change and shows the error. With no value list any number from 50 to 1200 is
+            // accepted.
+            e.Cancel = !_current.YResolution.Values.Select(s => (int)s).Contains((int)dpi.Value);
+
+            if (e.Cancel)
+            {
+                ScannerErrorProvider.SetError(dpi, "Valor inválido");
+            }
+            else
+            {
+                ScannerErrorProvider.Clear();
+            }
+        }
+    }
+}
