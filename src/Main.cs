@@ -18,6 +18,8 @@ using System.Web.Http.Controllers;
 using System.Windows.Forms;
 using DryIoc;
 using DryIoc.WebApi;
+using Container = DryIoc.Container;
+using IContainer = DryIoc.IContainer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using static System.Environment;

@@ -96,7 +96,7 @@ namespace Cydebex.Interop.Controllers
                 {
 
                     var ftf = PdfFormField.CreateTextField(stamper.Writer, false, false, field.Value.Length);
-                    ftf.SetWidget(new Rectangle(0, 0, 0, 0), PdfAnnotation.HIGHLIGHT_NONE);
+                    ftf.SetWidget(new Rectangle(0, 0, 0, 0), PdfAnnotation.HighlightNone);
                     ftf.SetFieldFlags(PdfFormField.FF_READ_ONLY | 128);
                     ftf.FieldName = field.Name;
                     ftf.ValueAsString = field.Value;
@@ -106,7 +106,7 @@ namespace Cydebex.Interop.Controllers
                 if (model.UseQrCode)
                 {
 
-                    var barcode = QrCode.EncodeSegments(QrSegment.MakeSegments(model.UrlValidation), QrCode.Ecc.Medium, model.QrCode.PixelsPerModule, 40);
+                    var barcode = QrCode.EncodeSegments(DataSegment.FromText(model.UrlValidation), QrCode.Ecc.Medium, model.QrCode.PixelsPerModule, 40);
                     var qrcode = iTextSharp.text.Image.GetInstance(barcode.ToBmpBitmap(5, 1));
 
                     var x = sizeWithRotation.Width - qrcode.Width - model.QrCode.MargemOne;
@@ -243,7 +243,7 @@ namespace Cydebex.Interop.Controllers
                         var coseno = (float)Math.Cos(radAngle);
                         var seno = (float)Math.Sin(radAngle);
 
-                        layer.ConcatCTM(coseno, seno, -seno, coseno, rectangle.Width, 0);
+                        layer.ConcatCtm(coseno, seno, -seno, coseno, rectangle.Width, 0);
                         columnText.Go();
 
                         layer.RestoreState();
@@ -339,7 +339,7 @@ namespace Cydebex.Interop.Controllers
             });
 
 
-            userSin.AddElement(new LineSeparator(0.1f, 80f, Color.BLACK, Element.ALIGN_CENTER, -1.75f));
+            userSin.AddElement(new LineSeparator(0.1f, 80f, BaseColor.Black, Element.ALIGN_CENTER, -1.75f));
 
             userSin.AddElement(new Paragraph(model.Role, new Font(font, model.LastPageSign.FontSize2))
             {
