@@ -93,10 +93,10 @@ namespace Cydebex.Interop.Forms
                 _scanners.Add(new TwainScannerModel(scanner, tw));
 
             DispositivoComboBox.DataSource = _scanners;
-            // Both combos share one list, so each gets its own currency manager only because they
-            // bind to different controls; the shared items must not be changed.
+            // Each combo gets its own list: two combos bound to one list share its currency
+            // manager, so choosing in one would move the other.
             FrenteVersoComboBox.DataSource = _flags;
-            UsarAlimentadorAutomaticoComboBox.DataSource = _flags;
+            UsarAlimentadorAutomaticoComboBox.DataSource = _flags.ToList();
         }
       
         protected override void OnLoad(EventArgs e)
@@ -182,32 +182,40 @@ namespace Cydebex.Interop.Forms
 
         private void OkButtonClick(object sender, EventArgs e)
         {
-            _model.Description = DescricaoTextBox.Text;
+            try
+            {
+                _model.Description = DescricaoTextBox.Text;
 
-            _model.ShowUi = ExibirInterfaceCheckBox.Checked;
+                _model.ShowUi = ExibirInterfaceCheckBox.Checked;
 
-            // Throws when no scanner exists, since SelectedItem is then null.
-            var scanner = (TwainScannerModel)DispositivoComboBox.SelectedItem;
-            _model.ScannerId = scanner.Id;
-            _model.ScannerProductName = scanner.ProductName;
+                // Throws when no scanner exists, since SelectedItem is then null.
+                var scanner = (TwainScannerModel)DispositivoComboBox.SelectedItem;
+                _model.ScannerId = scanner.Id;
+                _model.ScannerProductName = scanner.ProductName;
 
-            // Null means "leave the device default"; the same pattern holds for DPI, duplex and
-            // feeder.
-            _model.SupportedSize = PapelCheckBox.Checked ? (TwSs?)PapelComboBox.SelectedValue : null;
+                // Null means "leave the device default"; the same pattern holds for DPI, duplex and
+                // feeder.
+                _model.SupportedSize = PapelCheckBox.Checked ? (TwSs?)PapelComboBox.SelectedValue : null;
 
-            // Throws when the device lists no pixel types, since SelectedItem is then null.
-            _model.PixelType = (TwPixelType)QualidadeComboBox.SelectedItem;
+                // Throws when the device lists no pixel types, since SelectedItem is then null.
+                _model.PixelType = (TwPixelType)QualidadeComboBox.SelectedItem;
 
-            // One value sets both axes, so a profile always has DpiX equal to DpiY.
-            _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiTextBox.Text) : (float?)null;
+                // One value sets both axes, so a profile always has DpiX equal to DpiY.
+                _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiTextBox.Text) : (float?)null;
 
-            _model.DuplexEnabled = FrenteVersoCheckBox.Checked ? (TwainFlag ?)FrenteVersoComboBox.SelectedValue : null;
-            _model.FeederEnabled = UsarAlimentadorAutomaticoCheckBox.Checked ? (TwainFlag ?)UsarAlimentadorAutomaticoComboBox.SelectedValue : null;
-            _model.Deskew = CorrigirInclinacaoCheckBox.Checked;
-            _model.Ocr = OcrCheckBox.Checked;
-            _model.Rescanning = SolicitarNovoEscaneamentoCheckBox.Checked;
-            DialogResult = DialogResult.OK;
-            Close();
+                _model.DuplexEnabled = FrenteVersoCheckBox.Checked ? (TwainFlag ?)FrenteVersoComboBox.SelectedValue : null;
+                _model.FeederEnabled = UsarAlimentadorAutomaticoCheckBox.Checked ? (TwainFlag ?)UsarAlimentadorAutomaticoComboBox.SelectedValue : null;
+                _model.Deskew = CorrigirInclinacaoCheckBox.Checked;
+                _model.Ocr = OcrCheckBox.Checked;
+                _model.Rescanning = SolicitarNovoEscaneamentoCheckBox.Checked;
+                DialogResult = DialogResult.OK;
+                Close();
+            }
+            catch (Exception ex)
+            {
+                // The dialog stays open, so another source or value can be chosen.
+                Program.MessageBox(this, ex.Message, "Erro", MessageBoxButtons.OK, MessageBoxIcon.Hand, false);
+            }
         }
 
         private void DpiTextBoxValidating(object sender, CancelEventArgs e)

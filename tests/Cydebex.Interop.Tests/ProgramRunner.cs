@@ -27,6 +27,7 @@ namespace Cydebex.Interop.Tests
         public ProgramRunner(bool clearSettings = true)
         {
             if (clearSettings) File.Delete(Services.ConfiguracaoService.FilePath);
+            var previous = Program.MainForm;
             _thread = new Thread(() =>
             {
                 try
@@ -40,10 +41,15 @@ namespace Cydebex.Interop.Tests
             });
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();
-            Wait(() => _failure == null ? Program.MainForm?.IsHandleCreated == true : throw _failure);
+            Wait(() => _failure == null ? Program.MainForm != previous && Program.MainForm?.IsHandleCreated == true : throw _failure);
         }
 
         public HttpClient Http { get; } = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) => message.RequestUri.IsLoopback }) { BaseAddress = new Uri("https://localhost:1989/"), Timeout = TimeSpan.FromSeconds(60) };
+
+        /// <summary>
+        /// Opens the Options window through the tray menu's Opções.
+        /// </summary>
+        public void OpenOptions() => Invoke(form => { Field<ToolStripMenuItem>("OpcoesToolStripMenuItem").PerformClick(); return form.Visible; });
 
         /// <summary>
         /// A private field of the main form, such as a control.
@@ -76,7 +82,7 @@ namespace Cydebex.Interop.Tests
             var box = Dialog<MensagemForm>();
             return Invoke(_ =>
             {
-                var text = string.Join(" ", box.Controls.Find("", true).Concat(All(box)).OfType<Label>().Select(l => l.Text));
+                var text = string.Join(" ", All(box).OfType<Label>().Select(l => l.Text));
                 ((Button)box.Controls.Find(result + "Button", true)[0]).PerformClick();
                 return text;
             });
@@ -90,6 +96,12 @@ namespace Cydebex.Interop.Tests
         public bool Exit()
         {
             if (!_thread.IsAlive) return true;
+            Func<MainForm, Form[]> dialogs = form => Application.OpenForms.Cast<Form>().Where(f => f != form && f.Visible).ToArray();
+            while (Invoke(dialogs).FirstOrDefault() is Form dialog)
+            {
+                Post(form => dialog.Close());
+                Wait(() => !Invoke(dialogs).Contains(dialog));
+            }
             Post(form => Field<ToolStripMenuItem>("SairToolStripMenuItem").PerformClick());
             return _thread.Join(TimeSpan.FromSeconds(30));
         }
