@@ -80,12 +80,13 @@ namespace Cydebex.Interop.Tests
         public string Answer(DialogResult result)
         {
             var box = Dialog<MensagemForm>();
-            return Invoke(_ =>
+            var text = Invoke(_ =>
             {
-                var text = string.Join(" ", All(box).OfType<Label>().Select(l => l.Text));
                 ((Button)box.Controls.Find(result + "Button", true)[0]).PerformClick();
-                return text;
+                return string.Join(" ", All(box).OfType<Label>().Select(l => l.Text));
             });
+            Wait(() => Invoke(_ => !Application.OpenForms.Cast<Form>().Contains(box)));
+            return text;
         }
 
         public static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
@@ -102,8 +103,20 @@ namespace Cydebex.Interop.Tests
                 Post(form => dialog.Close());
                 Wait(() => !Invoke(dialogs).Contains(dialog));
             }
-            Post(form => Field<ToolStripMenuItem>("SairToolStripMenuItem").PerformClick());
-            return _thread.Join(TimeSpan.FromSeconds(30));
+            // A Sair handled while a closed dialog's loop unwinds ends only that loop under Mono,
+            // so Sair is clicked again until the program ends.
+            for (var attempt = 0; attempt < 10; attempt++)
+            {
+                try
+                {
+                    Post(form => Field<ToolStripMenuItem>("SairToolStripMenuItem").PerformClick());
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                if (_thread.Join(TimeSpan.FromSeconds(3))) return true;
+            }
+            return false;
         }
 
         public void Dispose()
@@ -130,6 +143,11 @@ namespace Cydebex.Interop.Tests
             foreach (var file in Directory.GetFiles(certificates))
                 File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            // The desktop's opener (xdg-open) finds no program here and falls back to BROWSER,
+            // which only marks the file it was given as opened.
+            Environment.SetEnvironmentVariable("XDG_DATA_DIRS", home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+            Environment.SetEnvironmentVariable("BROWSER", "touch %s.opened");
             return home;
         }
     }
