@@ -79,16 +79,17 @@ namespace Cydebex.Interop
 
         /// <summary>
         /// Invoke blocks until the call finishes. An exception thrown by the driver call reaches
-        /// the caller through Invoke.
+        /// the caller through Invoke. The delegate is called from a wrapper: Mono's Invoke calls
+        /// it through reflection, which would run a base method's override (this class) again.
         /// </summary>
         private T Execute<T>(Func<T> func)
         {
-            return (T)_form.Invoke(func);
+            return (T)_form.Invoke(new Func<T>(() => func()));
         }
 
         private void Execute(Action action)
         {
-            _form.Invoke(action);
+            _form.Invoke(new Action(() => action()));
         }
     }
 }

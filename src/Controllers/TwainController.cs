@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -12,6 +13,7 @@ using iTextSharp.extensions;
 using System.Drawing;
 using Cydebex.Interop.Models;
 using Cydebex.Interop.Extensions;
+using Cydebex.Interop.Filters;
 
 namespace Cydebex.Interop.Controllers
 {
@@ -31,6 +33,40 @@ namespace Cydebex.Interop.Controllers
             return Request.CreateResponse(HttpStatusCode.OK, _serviceProvider.GetService<BindingList<TwainProfileModel>>());
         }
         #endregion
+
+        /// <summary>
+        /// Scans with the saved profile's source into a PDF, a page an image.
+        /// </summary>
+        [HttpGet]
+        [SetForeground]
+        [STAThread]
+        public HttpResponseMessage Scan(Guid id)
+        {
+            var profile = _serviceProvider.GetService<BindingList<TwainProfileModel>>().FirstOrDefault(p => p.Id == id);
+            if (profile == null)
+                return Request.CreateResponse(HttpStatusCode.NotFound, new { Message = "Perfil não encontrado" });
+
+            using (var twain = _serviceProvider.GetService<Twain>())
+            {
+                try
+                {
+                    twain.Select(twain.Sources().First(s => s.Id == profile.ScannerId));
+                    if (!Enable(twain, profile))
+                        return Request.CreateResponse(HttpStatusCode.NoContent);
+
+                    var pdf = new MemoryStream();
+                    Scan(twain, new Document(PageSize.A4, 0, 0, 0, 0), pdf, profile);
+                    var response = Request.CreateResponse(HttpStatusCode.OK);
+                    response.Content = new ByteArrayContent(pdf.ToArray());
+                    response.Content.Headers.ContentType = new MediaTypeHeaderValue("application/pdf");
+                    return response;
+                }
+                finally
+                {
+                    twain.Close();
+                }
+            }
+        }
 
         private void Scan(Twain twain, Document document, Stream cs, TwainProfileModel profile)
         {

@@ -12,7 +12,6 @@ namespace Cydebex.Interop.Extensions
         public static Bitmap Rotate(this Bitmap bitmap, double angle)
         {
             var rotated = new Bitmap(bitmap.Width, bitmap.Height);
-            rotated.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
             using (var graphics = Graphics.FromImage(rotated))
             {
                 graphics.Clear(Color.White);

@@ -1,6 +1,8 @@
 // Stand-in for the DryIoc container (DryIoc and DryIoc.WebApi are not served here): only the
 // members that the program calls. Registrations are kept in a ServiceCollection and resolved by
 // Microsoft.Extensions.DependencyInjection; disposing the container disposes its singletons.
+// As in DryIoc, a transient registered with allowDisposableTransient is not tracked: whoever
+// resolves it disposes it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,9 +31,6 @@ namespace DryIoc
         private class SingletonReuse : IReuse { }
     }
 
-    /// <summary>
-    /// Disposable transients are always allowed here; the setting is only kept.
-    /// </summary>
     public class Setup
     {
         public bool AllowDisposableTransient { get; private set; }
@@ -42,6 +41,7 @@ namespace DryIoc
     public class Container : IContainer
     {
         private readonly IServiceCollection _services = new ServiceCollection();
+        private readonly Dictionary<Type, Func<IServiceProvider, object>> _untracked = new Dictionary<Type, Func<IServiceProvider, object>>();
         private ServiceProvider _provider;
 
         public Container()
@@ -57,14 +57,18 @@ namespace DryIoc
         public void Register(Type serviceType, Type implementationType, IReuse reuse, Setup setup)
         {
             _services.Add(new ServiceDescriptor(serviceType, implementationType, Lifetime(reuse)));
+            if (setup?.AllowDisposableTransient == true && reuse == null)
+                _untracked[serviceType] = provider => ActivatorUtilities.CreateInstance(provider, implementationType);
         }
 
         public void RegisterDelegate<TService>(Func<IResolverContext, TService> factory, IReuse reuse, Setup setup)
         {
             _services.Add(new ServiceDescriptor(typeof(TService), _ => factory(this), Lifetime(reuse)));
+            if (setup?.AllowDisposableTransient == true && reuse == null)
+                _untracked[typeof(TService)] = _ => factory(this);
         }
 
-        public object Resolve(Type serviceType) => Provider.GetService(serviceType);
+        public object Resolve(Type serviceType) => _untracked.TryGetValue(serviceType, out var create) ? create(Provider) : Provider.GetService(serviceType);
 
         public void Dispose() => _provider?.Dispose();
 
