@@ -57,7 +57,7 @@ namespace Cydebex.Interop.Controllers
             }
 
 
-            return Request.CreateResponse(HttpStatusCode.OK, selectedCertificates[0]);
+            return Request.CreateResponse(HttpStatusCode.OK, new CertificateModel(selectedCertificates[0]));
         }
 
         [HttpGet]
@@ -139,6 +139,8 @@ namespace Cydebex.Interop.Controllers
             }
 
             sap.SignDetached(certificate, model.CreateTsaClient());
+            // The served iTextSharp port leaves the output open once signed.
+            fs.Close();
 
             reader.Close();
 

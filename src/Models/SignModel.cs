@@ -79,7 +79,7 @@ namespace Cydebex.Interop.Models
         }
 
         /// <summary>
-        /// The image sent as Rubrica, or a blank one of the given size.
+        /// The image sent as Rubrica, or a blank (transparent) one of the given size.
         /// </summary>
         public Image GetRubrica(int width, int height)
         {
@@ -92,11 +92,12 @@ namespace Cydebex.Interop.Models
                 }
             }
 
-            width = Math.Max(width, 1);
-            height = Math.Max(height, 1);
-            var white = new byte[width * height];
-            for (var i = 0; i < white.Length; i++) white[i] = 255;
-            return Image.GetInstance(width, height, 1, 8, white);
+            using (var blank = new System.Drawing.Bitmap(Math.Max(width, 1), Math.Max(height, 1)))
+            using (var stream = new MemoryStream())
+            {
+                blank.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return Image.GetInstance(stream.ToArray());
+            }
         }
 
         public ITsaClient CreateTsaClient() => string.IsNullOrEmpty(TsaUrl) ? null : new TsaClientBouncyCastle(TsaUrl);
