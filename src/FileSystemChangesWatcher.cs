@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Threading;
+
 namespace Cydebex.Interop
 {
     /// <summary>
@@ -10,35 +15,32 @@ namespace Cydebex.Interop
         {
         }
     }
-}
 
-namespace Cydebex.Interop
-{
     /// <summary>
     /// Watches the files of a folder, creating the folder when it is missing, and calls OnChanged
     /// with the T registered for a changed file's full path, once the file has been quiet for
     /// half a second (an editor's save is several writes). Files not registered are passed over.
     /// </summary>
-    public class FileSystemChangesWatcher<T> : System.IDisposable where T : FileSystemChangeFile
+    public class FileSystemChangesWatcher<T> : IDisposable where T : FileSystemChangeFile
     {
         private const int Quiet = 500;
 
-        private readonly System.IO.FileSystemWatcher _watcher;
-        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, T> _files = new System.Collections.Concurrent.ConcurrentDictionary<string, T>();
-        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.DateTime> _written = new System.Collections.Concurrent.ConcurrentDictionary<string, System.DateTime>();
-        private readonly System.Collections.Concurrent.ConcurrentDictionary<string, System.Threading.Timer> _timers = new System.Collections.Concurrent.ConcurrentDictionary<string, System.Threading.Timer>();
+        private readonly FileSystemWatcher _watcher;
+        private readonly ConcurrentDictionary<string, T> _files = new ConcurrentDictionary<string, T>();
+        private readonly ConcurrentDictionary<string, DateTime> _written = new ConcurrentDictionary<string, DateTime>();
+        private readonly ConcurrentDictionary<string, Timer> _timers = new ConcurrentDictionary<string, Timer>();
 
         public FileSystemChangesWatcher(string path, string filter)
         {
             Path = System.IO.Path.GetFullPath(path);
-            System.IO.Directory.CreateDirectory(Path);
-            _watcher = new System.IO.FileSystemWatcher(Path, filter) { NotifyFilter = System.IO.NotifyFilters.LastWrite | System.IO.NotifyFilters.Size };
+            Directory.CreateDirectory(Path);
+            _watcher = new FileSystemWatcher(Path, filter) { NotifyFilter = NotifyFilters.LastWrite | NotifyFilters.Size };
             _watcher.Changed += (sender, e) =>
             {
-                if (!_files.TryGetValue(e.FullPath, out var file)) return;
+                if (!_files.ContainsKey(e.FullPath)) return;
                 _timers.AddOrUpdate(e.FullPath,
-                    _ => new System.Threading.Timer(state => Raise(file), null, Quiet, System.Threading.Timeout.Infinite),
-                    (_, timer) => { timer.Change(Quiet, System.Threading.Timeout.Infinite); return timer; });
+                    path => new Timer(state => Raise((string)state), path, Quiet, Timeout.Infinite),
+                    (_, timer) => { timer.Change(Quiet, Timeout.Infinite); return timer; });
             };
             _watcher.EnableRaisingEvents = true;
         }
@@ -51,7 +53,7 @@ namespace Cydebex.Interop
         public void Add(T file)
         {
             var path = System.IO.Path.GetFullPath(file.FullPath);
-            _written[path] = System.IO.File.GetLastWriteTimeUtc(path);
+            _written[path] = File.GetLastWriteTimeUtc(path);
             _files[path] = file;
         }
 
@@ -59,10 +61,10 @@ namespace Cydebex.Interop
         /// Calls OnChanged only when the file was written since it was registered or last
         /// handled, so late events of its own saving or of a read are passed over.
         /// </summary>
-        private void Raise(T file)
+        private void Raise(string path)
         {
-            var path = System.IO.Path.GetFullPath(file.FullPath);
-            var written = System.IO.File.GetLastWriteTimeUtc(path);
+            var file = _files[path];
+            var written = File.GetLastWriteTimeUtc(path);
             if (_written.TryGetValue(path, out var last) && last == written) return;
             _written[path] = written;
             OnChanged(new FileSystemChangeEventArgs<T> { File = file });
