@@ -20,9 +20,23 @@ namespace Cydebex.Interop.Tests
     {
         /// <summary>
         /// Makes a certificate with its private key and puts it into the test's CurrentUser\My
-        /// store (certmgr, as NOTES.md says); returns it.
+        /// store (certmgr, as NOTES.md says); returns it. Mono now and then leaves an imported
+        /// key untied to its certificate, so a new one is made until the store has the key.
         /// </summary>
         private static X509Certificate2 StoreCertificate(string commonName)
+        {
+            for (var attempt = 0; ; attempt++)
+            {
+                var certificate = MakeCertificate(commonName);
+                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadOnly);
+                var stored = store.Certificates.Find(X509FindType.FindBySerialNumber, certificate.SerialNumber, false);
+                store.Close();
+                if (stored.Count == 1 && stored[0].HasPrivateKey || attempt == 4) return certificate;
+            }
+        }
+
+        private static X509Certificate2 MakeCertificate(string commonName)
         {
             var folder = Directory.CreateDirectory(Path.Combine(ProgramRunner.Home, "certificados", Guid.NewGuid().ToString("N"))).FullName;
             void Run(string file, string arguments)
@@ -65,7 +79,7 @@ namespace Cydebex.Interop.Tests
             foreach (var field in fields)
                 form.Add(new StringContent(field.Value), field.Key);
             var response = runner.Http.PostAsync("Signer/Sign", form).Result;
-            Assert.Equal("application/pdf", response.Content.Headers.ContentType?.MediaType ?? response.Content.ReadAsStringAsync().Result);
+            Assert.True(response.Content.Headers.ContentType?.MediaType == "application/pdf", response.Content.ReadAsStringAsync().Result);
             return response.Content.ReadAsByteArrayAsync().Result;
         }
 
