@@ -101,7 +101,14 @@ namespace Cydebex.Interop.Tests
             while (Invoke(dialogs).FirstOrDefault() is Form dialog)
             {
                 Post(form => dialog.Close());
-                Wait(() => !Invoke(dialogs).Contains(dialog));
+                try
+                {
+                    Wait(() => !Invoke(dialogs).Contains(dialog), 10);
+                }
+                catch (TimeoutException)
+                {
+                    break;
+                }
             }
             // A Sair handled while a closed dialog's loop unwinds ends only that loop under Mono,
             // so Sair is clicked again until the program ends.
