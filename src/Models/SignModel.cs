@@ -58,7 +58,7 @@ namespace Cydebex.Interop.Models
         /// </summary>
         public Dictionary<string, string> GetVariableDictionary(X509Certificate2 certificate, DateTime date)
         {
-            var commonName = certificate.GetNameInfo(X509NameType.SimpleName, false) ?? "";
+            var commonName = CommonName(certificate);
             var separator = commonName.IndexOf(':');
             return new Dictionary<string, string>
             {
@@ -72,11 +72,9 @@ namespace Cydebex.Interop.Models
         /// <summary>
         /// The subject's common name before ':', since ICP-Brasil writes NAME:CPF.
         /// </summary>
-        public string GetCertificateOwnerName(X509Certificate2 certificate)
-        {
-            var commonName = certificate.GetNameInfo(X509NameType.SimpleName, false) ?? "";
-            return commonName.Split(':')[0];
-        }
+        public string GetCertificateOwnerName(X509Certificate2 certificate) => CommonName(certificate).Split(':')[0];
+
+        private static string CommonName(X509Certificate2 certificate) => certificate.GetNameInfo(X509NameType.SimpleName, false) ?? "";
 
         /// <summary>
         /// The image sent as Rubrica, or a blank (transparent) one of the given size.
