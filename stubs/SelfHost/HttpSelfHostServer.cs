@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.Threading;
@@ -103,15 +104,11 @@ namespace System.Web.Http.SelfHost
                     using (var answer = await SendAsync(request, CancellationToken.None))
                     {
                         response.StatusCode = (int)answer.StatusCode;
-                        foreach (var header in answer.Headers.Concat(answer.Content?.Headers ?? Enumerable.Empty<Collections.Generic.KeyValuePair<string, Collections.Generic.IEnumerable<string>>>()))
-                        {
-                            if (header.Key == "Content-Length") continue;
-                            foreach (var value in header.Value)
-                                response.AddHeader(header.Key, value);
-                        }
+                        AddHeaders(response, answer.Headers);
 
                         if (answer.Content != null)
                         {
+                            AddHeaders(response, answer.Content.Headers);
                             var body = await answer.Content.ReadAsByteArrayAsync();
                             response.ContentLength64 = body.Length;
                             await response.OutputStream.WriteAsync(body, 0, body.Length);
@@ -127,6 +124,16 @@ namespace System.Web.Http.SelfHost
             {
                 response.Close();
             }
+        }
+
+        /// <summary>
+        /// Content-Length is left out: HttpListener sets it from the body it is given.
+        /// </summary>
+        private static void AddHeaders(HttpListenerResponse response, HttpHeaders headers)
+        {
+            foreach (var header in headers.Where(h => h.Key != "Content-Length"))
+                foreach (var value in header.Value)
+                    response.AddHeader(header.Key, value);
         }
 
         protected override void Dispose(bool disposing)
