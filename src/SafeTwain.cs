@@ -14,10 +14,10 @@ namespace Cydebex.Interop
         private readonly Form _form;
 
         /// <summary>
-        /// The handle is read inside Invoke so that it is created and fetched on the form's own
-        /// thread, even when this is built on a worker thread.
+        /// The handle is read inside Invoke so that it is fetched on the form's own thread, even when
+        /// this is built on a worker thread. A form with no handle yet gets it on this thread.
         /// </summary>
-        public SafeTwain(Form form) : base((IntPtr)form.Invoke(new Func<IntPtr>(() => form.Handle)))
+        public SafeTwain(Form form) : base(form.InvokeRequired ? (IntPtr)form.Invoke(new Func<IntPtr>(() => form.Handle)) : form.Handle)
         {
             _form = form;
         }

@@ -12,7 +12,7 @@ namespace Cydebex.Interop.ActionInvokers
         {
             if (context.ActionDescriptor.GetCustomAttributes<System.STAThreadAttribute>().Any())
             {
-                return Task.Factory.StartNewSta(() => base.InvokeActionAsync(context, cancellationToken).Result);
+                return Task.Factory.StartNewSta(() => base.InvokeActionAsync(context, cancellationToken)).Unwrap();
             }
 
             return base.InvokeActionAsync(context, cancellationToken);

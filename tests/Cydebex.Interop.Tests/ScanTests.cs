@@ -3,9 +3,13 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Web.Http;
+using System.Web.Http.Filters;
 using System.Windows.Forms;
 using Cydebex.Interop.Models;
 using Cydebex.Interop.Services;
@@ -15,13 +19,38 @@ using Xunit;
 namespace Cydebex.Interop.Tests
 {
     /// <summary>
-    /// An [STAThread] action that tells the apartment it ran in.
+    /// Answers 409 for an InvalidOperationException, as a filter that looks at the exception's type.
+    /// </summary>
+    public class ConflictFilterAttribute : ExceptionFilterAttribute
+    {
+        public override void OnException(HttpActionExecutedContext context)
+        {
+            if (context.Exception is InvalidOperationException)
+                context.Response = new HttpResponseMessage(HttpStatusCode.Conflict);
+        }
+    }
+
+    /// <summary>
+    /// [STAThread] actions that tell the apartment they ran in, or throw.
     /// </summary>
     public class ApartmentProbeController : ApiController
     {
         [HttpGet]
         [STAThread]
         public string Probe() => Thread.CurrentThread.GetApartmentState().ToString();
+
+        [HttpGet]
+        [STAThread]
+        public async Task<string> Delayed()
+        {
+            await Task.Delay(500);
+            return Probe();
+        }
+
+        [HttpGet]
+        [STAThread]
+        [ConflictFilter]
+        public string Conflict() => throw new InvalidOperationException();
     }
 
     public class ScanTests
@@ -120,7 +149,24 @@ namespace Cydebex.Interop.Tests
         public void StaThreadActionRunsInASingleThreadedApartment()
         {
             using (var runner = new ProgramRunner())
+            {
                 Assert.Equal("\"STA\"", runner.Http.GetStringAsync("ApartmentProbe/Probe").Result);
+
+                // More calls that await at once than the apartment has threads all finish.
+                ServicePointManager.FindServicePoint(runner.Http.BaseAddress).ConnectionLimit = 20;
+                var calls = Enumerable.Range(0, 12).Select(_ => runner.Http.GetStringAsync("ApartmentProbe/Delayed")).ToArray();
+
+                // The action's own exception reaches Web API, not one wrapped around it.
+                Assert.Equal(HttpStatusCode.Conflict, runner.Http.GetAsync("ApartmentProbe/Conflict").Result.StatusCode);
+            }
+        }
+
+        [Fact]
+        public void SafeTwainCreatesTheHandleOfAFormThatHasNone()
+        {
+            using (var form = new Form())
+            using (new SafeTwain(form))
+                Assert.True(form.IsHandleCreated);
         }
     }
 }
