@@ -169,14 +169,16 @@ namespace Cydebex.Interop.Forms
 
             PapelLabel.Enabled =
             PapelFlowLayoutPanel.Enabled =
-                PapelComboBox.DataSource != null;
+                PapelComboBox.DataSource != null && !ExibirInterfaceCheckBox.Checked;
 
             QualidadeComboBox.DataSource = _current.PixelType?.Values?.OrderBy(ob => ob).ToList();
 
-            int res = (int)_current.YResolution.Current;
-            // 50 is the DpiTextBox Minimum; a lower device value would throw when assigned to
-            // Value.
+            // A device that reports no Y resolution keeps the value shown.
+            int res = (int)(_current.YResolution?.Current ?? (float)DpiTextBox.Value);
+            // 50 and 1200 are the DpiTextBox Minimum and Maximum; a device value outside them
+            // would throw when assigned to Value.
             if (res < 50) res = 50;
+            if (res > 1200) res = 1200;
             DpiTextBox.Value = res;
         }
 
@@ -188,8 +190,8 @@ namespace Cydebex.Interop.Forms
 
                 _model.ShowUi = ExibirInterfaceCheckBox.Checked;
 
-                // Throws when no scanner exists, since SelectedItem is then null.
-                var scanner = (TwainScannerModel)DispositivoComboBox.SelectedItem;
+                // SelectedItem is null when no scanner exists, and the box says so.
+                var scanner = (TwainScannerModel)DispositivoComboBox.SelectedItem ?? throw new InvalidOperationException("Nenhum scanner foi selecionado.");
                 _model.ScannerId = scanner.Id;
                 _model.ScannerProductName = scanner.ProductName;
 
@@ -197,8 +199,8 @@ namespace Cydebex.Interop.Forms
                 // feeder.
                 _model.SupportedSize = PapelCheckBox.Checked ? (TwSs?)PapelComboBox.SelectedValue : null;
 
-                // Throws when the device lists no pixel types, since SelectedItem is then null.
-                _model.PixelType = (TwPixelType)QualidadeComboBox.SelectedItem;
+                // When the device lists no pixel types, SelectedItem is null and the profile keeps its own.
+                _model.PixelType = (TwPixelType?)QualidadeComboBox.SelectedItem ?? _model.PixelType;
 
                 // One value sets both axes, so a profile always has DpiX equal to DpiY.
                 _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiTextBox.Text) : (float?)null;

@@ -163,7 +163,7 @@ namespace Cydebex.Interop.Tests
                 runner.OpenOptions();
                 var scanner = OpenScanner(runner, "ScannerAddToolStripButton");
                 runner.Post(form => Get<Button>(scanner, "OkButton").PerformClick());
-                Assert.NotEmpty(runner.Answer(DialogResult.OK));
+                Assert.Contains("Nenhum scanner foi selecionado.", runner.Answer(DialogResult.OK));
                 Assert.Empty(List<TwainProfileModel>(runner));
             }
         }
