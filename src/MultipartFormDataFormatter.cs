@@ -236,10 +236,14 @@ namespace Cydebex.Interop
         protected virtual void DeserializeNullable(out object obj, Type type, HttpContent value)
         {
             // The text is parsed as the underlying type, and the boxed result is assigned to the
-            // Nullable<T> property.
+            // Nullable<T> property. A blank part gives null.
             var valueType = type.GetGenericArguments().First();
 
-            if (valueType.IsEnum)
+            if (string.IsNullOrEmpty(value.ReadAsStringAsync().Result))
+            {
+                obj = null;
+            }
+            else if (valueType.IsEnum)
             {
                 DeserializeEnum(out obj, valueType, value);
             }

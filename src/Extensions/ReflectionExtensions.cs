@@ -34,7 +34,7 @@ namespace Cydebex.Interop.Extensions
                 typeof(string),
                 typeof(decimal),
                }.Contains(type) ||
-               Convert.GetTypeCode(type) != TypeCode.Object;
+               Type.GetTypeCode(type) != TypeCode.Object;
         }
 
         /// <summary>

@@ -162,7 +162,8 @@ namespace Cydebex.Interop.Tests
                 { new StringContent("2"), "Fields[1].Page" },
                 { new StringContent("Center"), "Stamp.Align" },
                 { new StringContent("12"), "Stamp.Font.Size" },
-                { new StringContent("true"), "UseStamp" }
+                { new StringContent("true"), "UseStamp" },
+                { new StringContent(""), "Date" }
             };
 
             var model = (SignModel)new MultipartFormDataFormatter().ReadFromStreamAsync(typeof(SignModel), null, form, null).Result;
@@ -170,6 +171,7 @@ namespace Cydebex.Interop.Tests
             Assert.Equal("a.pdf", model.File.FileName);
             Assert.Equal(new[] { ("Nome 0", (string)null, 1), (null, "Valor 1", 2) }, model.Fields.Select(f => (f.Name, f.Value, f.Page)));
             Assert.Equal((AlignStampModel.Center, 12f, true), (model.Stamp.Align, model.Stamp.Font.Size, model.UseStamp));
+            Assert.Null(model.Date);
         }
 
         [Fact]
