@@ -52,7 +52,7 @@ namespace Cydebex.Interop
         }
 
         /// <summary>
-        /// _form is only set once Application.Run starts in Main. Calling this before then throws a
+        /// _form is set in Main before the server opens. Calling this before then throws a
         /// NullReferenceException.
         /// </summary>
         public static T Invoke<T>(Func<Form, T> func) => (T)_form.Invoke(new Func<T>(() => func(_form)));
@@ -146,10 +146,12 @@ namespace Cydebex.Interop
 
                     using (var server = new System.Web.Http.SelfHost.HttpSelfHostServer(config))
                     {
+                        // The form and its handle exist before the server opens, so a request that
+                        // arrives early and goes through Program.Invoke or MessageBox finds them.
+                        _form = container.Resolve<MainForm>();
+                        _ = _form.Handle;
                         server.OpenAsync().Wait();
-                        // The server opens before the form exists, so a request that arrives early
-                        // and goes through Program.Invoke or MessageBox can find _form still null.
-                        Application.Run(_form = container.Resolve<MainForm>());
+                        Application.Run(_form);
                     }
                 }
             }

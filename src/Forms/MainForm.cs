@@ -128,11 +128,11 @@ namespace Cydebex.Interop.Forms
 
         /// <summary>
         /// The close button only hides the window and cancels the close. Only the exit menu item
-        /// sets _allowClose and lets the form really close.
+        /// sets _allowClose and lets the form really close, or Windows when it shuts down or logs off.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!_allowClose)
+            if (!_allowClose && e.CloseReason != CloseReason.WindowsShutDown)
             {
                 Hide();
                 e.Cancel = true;

@@ -42,6 +42,9 @@ namespace Cydebex.Interop.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();
             Wait(() => _failure == null ? Program.MainForm != previous && Program.MainForm?.IsHandleCreated == true : throw _failure);
+            // The form's loop runs once the server is open.
+            var loop = Program.MainForm.BeginInvoke(new Action(() => { }));
+            Wait(() => _failure == null ? loop.IsCompleted : throw _failure);
         }
 
         public HttpClient Http { get; } = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (message, certificate, chain, errors) => message.RequestUri.IsLoopback }) { BaseAddress = new Uri("https://localhost:1989/"), Timeout = TimeSpan.FromSeconds(60) };
