@@ -106,11 +106,11 @@ namespace Cydebex.Interop.Controllers
                 if (model.UseQrCode)
                 {
 
-                    var barcode = QrCode.EncodeSegments(DataSegment.FromText(model.UrlValidation), QrCode.Ecc.Medium, model.QrCode.PixelsPerModule, 40);
-                    var qrcode = iTextSharp.text.Image.GetInstance(barcode.ToBmpBitmap(5, 1));
+                    var barcode = QrCode.EncodeSegments(DataSegment.FromText(model.UrlValidation), QrCode.Ecc.Medium);
+                    var qrcode = iTextSharp.text.Image.GetInstance(barcode.ToBmpBitmap(5, model.QrCode.PixelsPerModule));
 
-                    var x = sizeWithRotation.Width - qrcode.Width - model.QrCode.MargemOne;
-                    var y = sizeWithRotation.Height - qrcode.Height - model.QrCode.MargemTwo;
+                    var x = reader.GetPageSizeWithRotation(1).Width - qrcode.Width - model.QrCode.MargemOne;
+                    var y = reader.GetPageSizeWithRotation(1).Height - qrcode.Height - model.QrCode.MargemTwo;
 
                     qrcode.SetAbsolutePosition(x, y);
                     
@@ -146,7 +146,7 @@ namespace Cydebex.Interop.Controllers
 
 
             var response = Request.CreateResponse(HttpStatusCode.OK);
-            response.Content = new StreamContent(File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Delete));
+            response.Content = new StreamContent(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read | FileShare.Delete, 4096, FileOptions.DeleteOnClose));
             response.Content.Headers.ContentType = new MediaTypeHeaderValue("application/pdf");
             return response;
         }
