@@ -52,9 +52,9 @@ namespace Cydebex.Interop
                 if (DateTime.Now > e.File.ValidTo)
                     throw new Exception("O token de alteração desse documento expirou.");
 
-                var http = new System.Net.Http.InteropHttpClient(e.File.Token);
+                using var http = new System.Net.Http.InteropHttpClient(e.File.Token);
 
-                var content = new System.Net.Http.MultipartFormDataContent();
+                using var content = new System.Net.Http.MultipartFormDataContent();
 
                 // FileShare.ReadWrite lets the file be read while the editing application still
                 // holds it open for writing.
@@ -62,7 +62,7 @@ namespace Cydebex.Interop
                 {
                     content.Add(new System.Net.Http.StreamContent(file), "File", e.File.OriginalFileName);
 
-                    var response = http.PostAsync(e.File.UploadUri, content).Result;
+                    using var response = http.PostAsync(e.File.UploadUri, content).Result;
 
                     // A non-success status throws here and reaches the user through the same
                     // message box as any other failure.
