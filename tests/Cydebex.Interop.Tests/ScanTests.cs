@@ -152,9 +152,12 @@ namespace Cydebex.Interop.Tests
             {
                 Assert.Equal("\"STA\"", runner.Http.GetStringAsync("ApartmentProbe/Probe").Result);
 
-                // More calls that await at once than the apartment has threads all finish.
+                // More calls that await at once than the apartment has threads all finish. The pool
+                // gets threads for them at once, not at Mono's slow rate of new threads.
+                ThreadPool.SetMinThreads(50, 50);
                 ServicePointManager.FindServicePoint(runner.Http.BaseAddress).ConnectionLimit = 20;
                 var calls = Enumerable.Range(0, 12).Select(_ => runner.Http.GetStringAsync("ApartmentProbe/Delayed")).ToArray();
+                Assert.True(Task.WaitAll(calls, runner.Http.Timeout));
 
                 // The action's own exception reaches Web API, not one wrapped around it.
                 Assert.Equal(HttpStatusCode.Conflict, runner.Http.GetAsync("ApartmentProbe/Conflict").Result.StatusCode);
