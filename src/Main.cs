@@ -146,10 +146,11 @@ namespace Cydebex.Interop
 
                     using (var server = new System.Web.Http.SelfHost.HttpSelfHostServer(config))
                     {
-                        // The form and its handle exist before the server opens, so a request that
-                        // arrives early and goes through Program.Invoke or MessageBox finds them.
+                        // The form exists before the server opens, so a request that arrives early
+                        // and goes through Program.Invoke or MessageBox does not find _form null. Its
+                        // handle comes with Application.Run: made earlier, Mono at times does not end
+                        // the loop on Sair.
                         _form = container.Resolve<MainForm>();
-                        _ = _form.Handle;
                         server.OpenAsync().Wait();
                         Application.Run(_form);
                     }
