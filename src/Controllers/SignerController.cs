@@ -109,8 +109,9 @@ namespace Cydebex.Interop.Controllers
                     var barcode = QrCode.EncodeSegments(DataSegment.FromText(model.UrlValidation), QrCode.Ecc.Medium);
                     var qrcode = iTextSharp.text.Image.GetInstance(barcode.ToBmpBitmap(5, model.QrCode.PixelsPerModule));
 
-                    var x = reader.GetPageSizeWithRotation(1).Width - qrcode.Width - model.QrCode.MargemOne;
-                    var y = reader.GetPageSizeWithRotation(1).Height - qrcode.Height - model.QrCode.MargemTwo;
+                    var firstPage = reader.GetPageSizeWithRotation(1);
+                    var x = firstPage.Width - qrcode.Width - model.QrCode.MargemOne;
+                    var y = firstPage.Height - qrcode.Height - model.QrCode.MargemTwo;
 
                     qrcode.SetAbsolutePosition(x, y);
                     
