@@ -45,13 +45,13 @@ namespace Cydebex.Interop.Forms
         private ToolStripButton AllowOriginAddToolStripButton;
         private ToolStripButton AllowOriginDelToolStripButton;
         private DataGridView AllowOriginDataGridView;
-        private DataGridViewLinkColumn UrlTextBoxColumn;
-        private DataGridViewCheckBoxColumn AllowedTextBoxColumn;
+        private DataGridViewLinkColumn UrlLinkColumn;
+        private DataGridViewCheckBoxColumn AllowedCheckBoxColumn;
         private CheckBox PermitidoCheckBox;
         private NotifyIcon NotifyIcon;
         private ContextMenuStrip NotifyIconContextMenuStrip;
         private ToolStripMenuItem OpcoesToolStripMenuItem;
-        private ToolStripSeparator SeparadorToolStripMenuItem;
+        private ToolStripSeparator SeparadorToolStripSeparator;
         private ToolStripMenuItem SairToolStripMenuItem;
 
         #endregion
@@ -307,8 +307,8 @@ namespace Cydebex.Interop.Forms
             OpcoesTabControl = new TabControl();
             AllowOriginTabPage = new TabPage();
             AllowOriginDataGridView = new DataGridView();
-            UrlTextBoxColumn = new DataGridViewLinkColumn();
-            AllowedTextBoxColumn = new DataGridViewCheckBoxColumn();
+            UrlLinkColumn = new DataGridViewLinkColumn();
+            AllowedCheckBoxColumn = new DataGridViewCheckBoxColumn();
             AllowOriginPanel = new Panel();
             PermitidoCheckBox = new CheckBox();
             UrlLabel = new Label();
@@ -327,7 +327,7 @@ namespace Cydebex.Interop.Forms
             NotifyIcon = new NotifyIcon(components);
             NotifyIconContextMenuStrip = new ContextMenuStrip(components);
             OpcoesToolStripMenuItem = new ToolStripMenuItem();
-            SeparadorToolStripMenuItem = new ToolStripSeparator();
+            SeparadorToolStripSeparator = new ToolStripSeparator();
             SairToolStripMenuItem = new ToolStripMenuItem();
             OpcoesTabControl.SuspendLayout();
             AllowOriginTabPage.SuspendLayout();
@@ -370,32 +370,32 @@ namespace Cydebex.Interop.Forms
             AllowOriginDataGridView.AllowUserToResizeColumns = false;
             AllowOriginDataGridView.AllowUserToResizeRows = false;
             AllowOriginDataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-            AllowOriginDataGridView.Columns.AddRange(new DataGridViewColumn[] { UrlTextBoxColumn, AllowedTextBoxColumn });
+            AllowOriginDataGridView.Columns.AddRange(new DataGridViewColumn[] { UrlLinkColumn, AllowedCheckBoxColumn });
             AllowOriginDataGridView.Dock = DockStyle.Fill;
             AllowOriginDataGridView.Location = new Point(3, 49);
             AllowOriginDataGridView.Name = "AllowOriginDataGridView";
             AllowOriginDataGridView.Size = new Size(523, 273);
             AllowOriginDataGridView.TabIndex = 1;
             // 
-            // UrlTextBoxColumn
+            // UrlLinkColumn
             // 
-            UrlTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            UrlTextBoxColumn.DataPropertyName = "Url";
-            UrlTextBoxColumn.HeaderText = "Url";
-            UrlTextBoxColumn.Name = "UrlTextBoxColumn";
-            UrlTextBoxColumn.ReadOnly = true;
-            UrlTextBoxColumn.Resizable = DataGridViewTriState.True;
-            UrlTextBoxColumn.SortMode = DataGridViewColumnSortMode.Automatic;
+            UrlLinkColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            UrlLinkColumn.DataPropertyName = "Url";
+            UrlLinkColumn.HeaderText = "Url";
+            UrlLinkColumn.Name = "UrlLinkColumn";
+            UrlLinkColumn.ReadOnly = true;
+            UrlLinkColumn.Resizable = DataGridViewTriState.True;
+            UrlLinkColumn.SortMode = DataGridViewColumnSortMode.Automatic;
             // 
-            // AllowedTextBoxColumn
+            // AllowedCheckBoxColumn
             // 
-            AllowedTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-            AllowedTextBoxColumn.DataPropertyName = "Allowed";
-            AllowedTextBoxColumn.HeaderText = "Permitido";
-            AllowedTextBoxColumn.Name = "AllowedTextBoxColumn";
-            AllowedTextBoxColumn.Resizable = DataGridViewTriState.True;
-            AllowedTextBoxColumn.SortMode = DataGridViewColumnSortMode.Automatic;
-            AllowedTextBoxColumn.Width = 75;
+            AllowedCheckBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+            AllowedCheckBoxColumn.DataPropertyName = "Allowed";
+            AllowedCheckBoxColumn.HeaderText = "Permitido";
+            AllowedCheckBoxColumn.Name = "AllowedCheckBoxColumn";
+            AllowedCheckBoxColumn.Resizable = DataGridViewTriState.True;
+            AllowedCheckBoxColumn.SortMode = DataGridViewColumnSortMode.Automatic;
+            AllowedCheckBoxColumn.Width = 75;
             // 
             // AllowOriginPanel
             // 
@@ -562,7 +562,7 @@ namespace Cydebex.Interop.Forms
             // 
             // NotifyIconContextMenuStrip
             // 
-            NotifyIconContextMenuStrip.Items.AddRange(new ToolStripItem[] { OpcoesToolStripMenuItem, SeparadorToolStripMenuItem, SairToolStripMenuItem });
+            NotifyIconContextMenuStrip.Items.AddRange(new ToolStripItem[] { OpcoesToolStripMenuItem, SeparadorToolStripSeparator, SairToolStripMenuItem });
             NotifyIconContextMenuStrip.Name = "NotifyIconContextMenuStrip";
             NotifyIconContextMenuStrip.Size = new Size(115, 54);
             // 
@@ -573,10 +573,10 @@ namespace Cydebex.Interop.Forms
             OpcoesToolStripMenuItem.Text = "&Opções";
             OpcoesToolStripMenuItem.Click += OpcoesToolStripMenuItemClick;
             // 
-            // SeparadorToolStripMenuItem
+            // SeparadorToolStripSeparator
             // 
-            SeparadorToolStripMenuItem.Name = "SeparadorToolStripMenuItem";
-            SeparadorToolStripMenuItem.Size = new Size(111, 6);
+            SeparadorToolStripSeparator.Name = "SeparadorToolStripSeparator";
+            SeparadorToolStripSeparator.Size = new Size(111, 6);
             // 
             // SairToolStripMenuItem
             // 

@@ -62,7 +62,7 @@ namespace Cydebex.Interop.Forms
 
         private CheckBox DpiCheckBox;
 
-        private NumericUpDown DpiTextBox;
+        private NumericUpDown DpiNumericUpDown;
 
         private CheckBox SolicitarNovoEscaneamentoCheckBox;
 
@@ -128,7 +128,7 @@ namespace Cydebex.Interop.Forms
             PapelComboBox = new ComboBox();
             DpiFlowLayoutPanel = new FlowLayoutPanel();
             DpiCheckBox = new CheckBox();
-            DpiTextBox = new NumericUpDown();
+            DpiNumericUpDown = new NumericUpDown();
             SolicitarNovoEscaneamentoCheckBox = new CheckBox();
             DescricaoLabel = new Label();
             DescricaoTextBox = new TextBox();
@@ -143,7 +143,7 @@ namespace Cydebex.Interop.Forms
             FrenteVersoFlowLayoutPanel.SuspendLayout();
             PapelFlowLayoutPanel.SuspendLayout();
             DpiFlowLayoutPanel.SuspendLayout();
-            ((ISupportInitialize)DpiTextBox).BeginInit();
+            ((ISupportInitialize)DpiNumericUpDown).BeginInit();
             BotoesPanel.SuspendLayout();
             ((ISupportInitialize)ScannerErrorProvider).BeginInit();
             SuspendLayout();
@@ -436,7 +436,7 @@ namespace Cydebex.Interop.Forms
             // 
             DpiFlowLayoutPanel.AutoSize = true;
             DpiFlowLayoutPanel.Controls.Add(DpiCheckBox);
-            DpiFlowLayoutPanel.Controls.Add(DpiTextBox);
+            DpiFlowLayoutPanel.Controls.Add(DpiNumericUpDown);
             DpiFlowLayoutPanel.Dock = DockStyle.Fill;
             DpiFlowLayoutPanel.Location = new System.Drawing.Point(197, 127);
             DpiFlowLayoutPanel.Margin = new Padding(0);
@@ -457,16 +457,16 @@ namespace Cydebex.Interop.Forms
             DpiCheckBox.UseVisualStyleBackColor = true;
             DpiCheckBox.CheckedChanged += DpiCheckBoxCheckedChanged;
             // 
-            // DpiTextBox
+            // DpiNumericUpDown
             // 
-            DpiTextBox.Location = new System.Drawing.Point(24, 3);
-            DpiTextBox.Maximum = 1200;
-            DpiTextBox.Minimum = 50;
-            DpiTextBox.Name = "DpiTextBox";
-            DpiTextBox.Size = new System.Drawing.Size(62, 20);
-            DpiTextBox.TabIndex = 1;
-            DpiTextBox.Value = 300;
-            DpiTextBox.Validating += DpiTextBoxValidating;
+            DpiNumericUpDown.Location = new System.Drawing.Point(24, 3);
+            DpiNumericUpDown.Maximum = 1200;
+            DpiNumericUpDown.Minimum = 50;
+            DpiNumericUpDown.Name = "DpiNumericUpDown";
+            DpiNumericUpDown.Size = new System.Drawing.Size(62, 20);
+            DpiNumericUpDown.TabIndex = 1;
+            DpiNumericUpDown.Value = 300;
+            DpiNumericUpDown.Validating += DpiNumericUpDownValidating;
             // 
             // SolicitarNovoEscaneamentoCheckBox
             // 
@@ -581,7 +581,7 @@ namespace Cydebex.Interop.Forms
             PapelFlowLayoutPanel.PerformLayout();
             DpiFlowLayoutPanel.ResumeLayout(false);
             DpiFlowLayoutPanel.PerformLayout();
-            ((ISupportInitialize)DpiTextBox).EndInit();
+            ((ISupportInitialize)DpiNumericUpDown).EndInit();
             BotoesPanel.ResumeLayout(false);
             ((ISupportInitialize)ScannerErrorProvider).EndInit();
             ResumeLayout(false);

@@ -34,7 +34,7 @@ namespace Cydebex.Interop.Forms
                     DpiCheckBox.Checked = _model.DpiX.HasValue;
                     if (_model.DpiX.HasValue)
                     {
-                        DpiTextBox.Text = _model.DpiX.Value.ToString("0");
+                        DpiNumericUpDown.Text = _model.DpiX.Value.ToString("0");
                     }
 
                     PapelCheckBox.Checked = _model.SupportedSize.HasValue;
@@ -72,8 +72,8 @@ namespace Cydebex.Interop.Forms
             InitializeComponent();
             Font = new Font(Font.FontFamily, Font.Size * 1.25f);
             // Controls[0] of a NumericUpDown is its up/down button pair; hiding it leaves only
-            // typed entry, so values are checked in DpiTextBoxValidating.
-            DpiTextBox.Controls[0].Visible = false;
+            // typed entry, so values are checked in DpiNumericUpDownValidating.
+            DpiNumericUpDown.Controls[0].Visible = false;
 
             PapelComboBox.Enabled =
                 FrenteVersoComboBox.Enabled =
@@ -139,7 +139,7 @@ namespace Cydebex.Interop.Forms
         private void DpiCheckBoxCheckedChanged(object sender, EventArgs e)
         {
             var enabled = ((CheckBox)sender).Checked;
-            DpiTextBox.Enabled = enabled;
+            DpiNumericUpDown.Enabled = enabled;
         }
 
         private void FrenteVersoCheckBoxCheckedChanged(object sender, EventArgs e)
@@ -174,12 +174,12 @@ namespace Cydebex.Interop.Forms
             QualidadeComboBox.DataSource = _current.PixelType?.Values?.OrderBy(ob => ob).ToList();
 
             // A device that reports no Y resolution keeps the value shown.
-            int res = (int)(_current.YResolution?.Current ?? (float)DpiTextBox.Value);
-            // 50 and 1200 are the DpiTextBox Minimum and Maximum; a device value outside them
+            int res = (int)(_current.YResolution?.Current ?? (float)DpiNumericUpDown.Value);
+            // 50 and 1200 are the DpiNumericUpDown Minimum and Maximum; a device value outside them
             // would throw when assigned to Value.
             if (res < 50) res = 50;
             if (res > 1200) res = 1200;
-            DpiTextBox.Value = res;
+            DpiNumericUpDown.Value = res;
         }
 
         private void OkButtonClick(object sender, EventArgs e)
@@ -203,7 +203,7 @@ namespace Cydebex.Interop.Forms
                 _model.PixelType = (TwPixelType?)QualidadeComboBox.SelectedItem ?? _model.PixelType;
 
                 // One value sets both axes, so a profile always has DpiX equal to DpiY.
-                _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiTextBox.Text) : (float?)null;
+                _model.DpiY = _model.DpiX = DpiCheckBox.Checked ? float.Parse(DpiNumericUpDown.Text) : (float?)null;
 
                 _model.DuplexEnabled = FrenteVersoCheckBox.Checked ? (TwainFlag ?)FrenteVersoComboBox.SelectedValue : null;
                 _model.FeederEnabled = UsarAlimentadorAutomaticoCheckBox.Checked ? (TwainFlag ?)UsarAlimentadorAutomaticoComboBox.SelectedValue : null;
@@ -220,7 +220,7 @@ namespace Cydebex.Interop.Forms
             }
         }
 
-        private void DpiTextBoxValidating(object sender, CancelEventArgs e)
+        private void DpiNumericUpDownValidating(object sender, CancelEventArgs e)
         {
             var dpi = (NumericUpDown)sender;
 

@@ -60,7 +60,7 @@ namespace Cydebex.Interop.Tests
                 var origins = List<AllowOriginModel>(runner);
                 Assert.Equal(new Uri("https://app.example.com"), origins.Single().Url);
                 Assert.True(origins.Single().Allowed);
-                Assert.True(runner.Invoke(form => runner.Field<DataGridView>("AllowOriginDataGridView").Rows.Count == 1 && !runner.Field<DataGridView>("AllowOriginDataGridView").Columns["AllowedTextBoxColumn"].ReadOnly));
+                Assert.True(runner.Invoke(form => runner.Field<DataGridView>("AllowOriginDataGridView").Rows.Count == 1 && !runner.Field<DataGridView>("AllowOriginDataGridView").Columns["AllowedCheckBoxColumn"].ReadOnly));
 
                 SelectRow(runner, "AllowOriginDataGridView", 0);
                 runner.Post(form => runner.Field<ToolStripButton>("AllowOriginDelToolStripButton").PerformClick());
@@ -102,7 +102,7 @@ namespace Cydebex.Interop.Tests
                     Assert.Equal(new[] { "Scanner A", "Scanner B" }, devices.Items.Cast<TwainScannerModel>().Select(s => s.ProductName));
                     Assert.Contains(TwSs.A4, Get<ComboBox>(scanner, "PapelComboBox").Items.Cast<TwSs>());
                     Assert.Contains(TwPixelType.Gray, Get<ComboBox>(scanner, "QualidadeComboBox").Items.Cast<TwPixelType>());
-                    Assert.Equal(200, Get<NumericUpDown>(scanner, "DpiTextBox").Value);
+                    Assert.Equal(200, Get<NumericUpDown>(scanner, "DpiNumericUpDown").Value);
 
                     devices.SelectedIndex = 1;
                     Get<TextBox>(scanner, "DescricaoTextBox").Text = "Digitalizar";
