@@ -230,9 +230,8 @@ namespace Cydebex.Interop.Controllers
 
                         var width2 = rectangle.Height - (model.Stamp.Margins.Left + model.Stamp.Margins.Right);
                         var requiredHeight1 = CalculateTextBox(text, font, width2);
-                        var margins1 = model.Stamp.Margins.Bottom;
 
-                        columnText.SetSimpleColumn(model.Stamp.Margins.Left, 0, width2, requiredHeight1 + margins1 + 2);
+                        columnText.SetSimpleColumn(model.Stamp.Margins.Left, 0, width2, requiredHeight1 + model.Stamp.Margins.Bottom + 2);
                         columnText.AddElement(new Paragraph(text, font)
                             {
                                 Alignment = align,
@@ -254,9 +253,8 @@ namespace Cydebex.Interop.Controllers
                     case PositionStampModel.BottomBorder:
                         var width3 = rectangle.Width - (model.Stamp.Margins.Left + model.Stamp.Margins.Right);
                         var requiredHeight2 = CalculateTextBox(text, font, width3);
-                        var margins2 = model.Stamp.Margins.Bottom;
 
-                        columnText.SetSimpleColumn(model.Stamp.Margins.Left, 0, width3 + model.Stamp.Margins.Right, requiredHeight2 + margins2 + 2);
+                        columnText.SetSimpleColumn(model.Stamp.Margins.Left, 0, width3 + model.Stamp.Margins.Right, requiredHeight2 + model.Stamp.Margins.Bottom + 2);
                         columnText.AddElement(new Paragraph(text, font)
                             {
                                 Alignment = align,
@@ -318,44 +316,44 @@ namespace Cydebex.Interop.Controllers
             var template = stamper.SignatureAppearance.GetLayer(2);
             var rectInnerHeight = template.Height / 1.5f;
 
-            var imageUserSin = model.GetRubrica((int)template.Width, (int)rectInnerHeight);
+            var rubrica = model.GetRubrica((int)template.Width, (int)rectInnerHeight);
 
-            var ratioX = template.Width / imageUserSin.Width;
-            var ratioY = rectInnerHeight / imageUserSin.Height;
+            var ratioX = template.Width / rubrica.Width;
+            var ratioY = rectInnerHeight / rubrica.Height;
             var ratio = Math.Min(ratioX, ratioY);
             if (ratio > 1.0)
                 ratio = 1.0f;
-            imageUserSin.ScalePercent(ratio * 100);
+            rubrica.ScalePercent(ratio * 100);
 
-            var userSin = new ColumnText(template);
-            userSin.SetSimpleColumn(0, 0, pageSize.Width, Math.Abs(pageSize.Height), 0, Element.ALIGN_CENTER);
+            var signatureColumn = new ColumnText(template);
+            signatureColumn.SetSimpleColumn(0, 0, pageSize.Width, Math.Abs(pageSize.Height), 0, Element.ALIGN_CENTER);
 
 
-            imageUserSin.Alignment = Element.ALIGN_CENTER;
-            imageUserSin.SpacingAfter = -8;
-            userSin.AddElement(imageUserSin);
+            rubrica.Alignment = Element.ALIGN_CENTER;
+            rubrica.SpacingAfter = -8;
+            signatureColumn.AddElement(rubrica);
 
-            userSin.AddElement(new Paragraph(model.GetCertificateOwnerName(certificate), new Font(boldFont, model.LastPageSign.FontSize1))
+            signatureColumn.AddElement(new Paragraph(model.GetCertificateOwnerName(certificate), new Font(boldFont, model.LastPageSign.FontSize1))
             {
                 Alignment = Element.ALIGN_CENTER,
                 SpacingAfter = 0
             });
 
 
-            userSin.AddElement(new LineSeparator(0.1f, 80f, BaseColor.Black, Element.ALIGN_CENTER, -1.75f));
+            signatureColumn.AddElement(new LineSeparator(0.1f, 80f, BaseColor.Black, Element.ALIGN_CENTER, -1.75f));
 
-            userSin.AddElement(new Paragraph(model.Role, new Font(font, model.LastPageSign.FontSize2))
+            signatureColumn.AddElement(new Paragraph(model.Role, new Font(font, model.LastPageSign.FontSize2))
             {
                 Alignment = Element.ALIGN_CENTER,
                 SpacingAfter = 1
             });
 
-            userSin.AddElement(new Paragraph($"Assinado em {stamper.SignatureAppearance.SignDate:d}, às {stamper.SignatureAppearance.SignDate:T}", new Font(font, model.LastPageSign.FontSize3))
+            signatureColumn.AddElement(new Paragraph($"Assinado em {stamper.SignatureAppearance.SignDate:d}, às {stamper.SignatureAppearance.SignDate:T}", new Font(font, model.LastPageSign.FontSize3))
             {
                 Alignment = Element.ALIGN_CENTER
             });
 
-            userSin.Go();
+            signatureColumn.Go();
 
         }
 

@@ -68,9 +68,9 @@ namespace Cydebex.Interop.Controllers
             }
         }
 
-        private void Scan(Twain twain, Document document, Stream cs, TwainProfileModel profile)
+        private void Scan(Twain twain, Document document, Stream output, TwainProfileModel profile)
         {
-            var writer = PdfWriter.GetInstance(document, cs);
+            var writer = PdfWriter.GetInstance(document, output);
             document.Open();
             
             var deskew = new Deskew();
