@@ -77,7 +77,7 @@ namespace Cydebex.Interop.Forms
 
             Text = @"Cydebex.Interop - " + assembly.GetName().Version;
 
-            NotifyIcon.Icon = Icon = ExtractAssociatedIcon(Assembly.GetExecutingAssembly().Location);
+            NotifyIcon.Icon = Icon = ExtractAssociatedIcon(assembly.Location);
             // The tray menu is not a child of the form, so it does not pick up the form's larger
             // font and is scaled separately.
             NotifyIcon.ContextMenuStrip.Font = new Font(NotifyIcon.ContextMenuStrip.Font.FontFamily, NotifyIcon.ContextMenuStrip.Font.Size * 1.15f);

@@ -132,26 +132,22 @@ namespace Cydebex.Interop.Forms
 
         private void PapelCheckBoxCheckedChanged(object sender, EventArgs e)
         {
-            var enabled = ((CheckBox)sender).Checked;
-            PapelComboBox.Enabled = enabled;
+            PapelComboBox.Enabled = ((CheckBox)sender).Checked;
         }
 
         private void DpiCheckBoxCheckedChanged(object sender, EventArgs e)
         {
-            var enabled = ((CheckBox)sender).Checked;
-            DpiNumericUpDown.Enabled = enabled;
+            DpiNumericUpDown.Enabled = ((CheckBox)sender).Checked;
         }
 
         private void FrenteVersoCheckBoxCheckedChanged(object sender, EventArgs e)
         {
-            var enabled = ((CheckBox)sender).Checked;
-            FrenteVersoComboBox.Enabled = enabled;
+            FrenteVersoComboBox.Enabled = ((CheckBox)sender).Checked;
         }
 
         private void UsarAlimentadorAutomaticoCheckBoxCheckedChanged(object sender, EventArgs e)
         {
-            var enabled = ((CheckBox)sender).Checked;
-            UsarAlimentadorAutomaticoComboBox.Enabled = enabled;
+            UsarAlimentadorAutomaticoComboBox.Enabled = ((CheckBox)sender).Checked;
         }
 
         private void DispositivoComboBoxSelectedIndexChanged(object sender, EventArgs e)
