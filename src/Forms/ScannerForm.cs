@@ -171,11 +171,9 @@ namespace Cydebex.Interop.Forms
 
             // A device that reports no Y resolution keeps the value shown.
             int res = (int)(_current.YResolution?.Current ?? (float)DpiNumericUpDown.Value);
-            // 50 and 1200 are the DpiNumericUpDown Minimum and Maximum; a device value outside them
-            // would throw when assigned to Value.
-            if (res < 50) res = 50;
-            if (res > 1200) res = 1200;
-            DpiNumericUpDown.Value = res;
+            // A device value outside the box's Minimum and Maximum would throw when assigned to
+            // Value, so it is brought within them.
+            DpiNumericUpDown.Value = Math.Max(DpiNumericUpDown.Minimum, Math.Min(DpiNumericUpDown.Maximum, res));
         }
 
         private void OkButtonClick(object sender, EventArgs e)
